@@ -1,5 +1,5 @@
 using GeneralModuleUi.Device;
-using OptoProductModuleApi.Dtos;
+using JalvinixProductModuleApi.Dtos;
 using System.Drawing;
 
 namespace GenICamDriverModule.Services

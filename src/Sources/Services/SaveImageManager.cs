@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using GeneralModuleUi.Services;
-using Unity.Attributes;
+using Unity;
 using System.Windows.Media.Imaging;
 using IO = System.IO;
 

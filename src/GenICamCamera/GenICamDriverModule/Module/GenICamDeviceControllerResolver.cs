@@ -5,7 +5,7 @@ using GenICamModuleSdk.Device;
 using JalvinixProductModuleApi.Device;
 using JalvinixProductModuleApi.Dtos;
 using JalvinixProductUtils.Module;
-using Unity.Attributes;
+using Unity;
 using Unity.Resolution;
 
 using ElectronicProperties = JalvinixProductModuleApi.Dtos.ElectronicProperties;

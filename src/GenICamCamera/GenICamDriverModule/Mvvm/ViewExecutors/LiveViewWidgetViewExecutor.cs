@@ -8,7 +8,7 @@ using GenICamDriverModule.Services;
 using GenICamModuleSdk.Device;
 using GeneralModuleUi.Mvvm.Module.Model;
 using GeneralModuleUi.Mvvm.Module.ViewExecutor;
-using Unity.Attributes;
+using Unity;
 
 using JalvinixProductModuleApi.Dtos;
 

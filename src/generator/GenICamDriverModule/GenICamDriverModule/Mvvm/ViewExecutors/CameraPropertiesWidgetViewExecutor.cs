@@ -8,7 +8,7 @@ using GeneralModuleUi.Mvvm.Platform;
 using GenICamDriverModule.Mvvm.Models;
 using GenICamDriverModule.Resources;
 using GenICamModuleSdk.Device;
-using Unity.Attributes;
+using Unity;
 using Convert = System.Convert;
 
 namespace GenICamDriverModule.Mvvm.ViewExecutors
