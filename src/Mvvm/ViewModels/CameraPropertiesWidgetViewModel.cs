@@ -286,6 +286,7 @@ namespace GenICamDriverModule.Mvvm.ViewModels
             set
             {
                 SetProperty(ref _isRealTimeInputEnabled, value);
+                RaisePropertyChanged(nameof(IsSetToDeviceEnabled));
                 ViewExecutorModule.SetRealTimeInput(value);
             }
         }

@@ -1,5 +1,7 @@
+using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Input;
 
 namespace GenICamDriverModule.Mvvm.Views
 {
@@ -11,6 +13,16 @@ namespace GenICamDriverModule.Mvvm.Views
         public CameraPropertiesWidgetView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// A number box hands its text to the view model, then runs its focus-lost command, kept in its Tag.
+        /// </summary>
+        private void NumberBox_OnLostFocus(object sender, RoutedEventArgs e)
+        {
+            var numberBox = (TextBox)sender;
+            numberBox.GetBindingExpression(TextBox.TextProperty)?.UpdateSource();
+            ((ICommand)numberBox.Tag).Execute(null);
         }
     }
 }
