@@ -33,8 +33,9 @@ namespace Example
 
             var widget = container.Resolve<CameraPropertiesWidgetViewModel>();
             widget.RegisterWidget(new WidgetId(cameraId));
+            // The widget reads the camera in the background; the height is the last value it changes here.
             var stopwatch = Stopwatch.StartNew();
-            while (widget.Width == "0" && stopwatch.Elapsed < TimeSpan.FromSeconds(10))
+            while (widget.Height == "0" && stopwatch.Elapsed < TimeSpan.FromSeconds(10))
             {
                 Thread.Sleep(10);
             }

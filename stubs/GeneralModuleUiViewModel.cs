@@ -121,6 +121,12 @@ namespace GeneralModuleUi.Mvvm.Module.ViewModel
             }
         }
 
+        // False for NaN, the value of a text that is no number.
+        private static bool IsWithin(double value, double min, double max)
+        {
+            return value >= min && value <= max;
+        }
+
         /// <summary>
         /// The message of a rule of the property that the view model breaks; null when it keeps them all.
         /// </summary>
@@ -129,7 +135,7 @@ namespace GeneralModuleUi.Mvvm.Module.ViewModel
             lock (_rules)
             {
                 return _rules.Where(rule => rule.PropertyName == propertyName)
-                    .FirstOrDefault(rule => !(rule.Selector(viewModel) >= rule.Min && rule.Selector(viewModel) <= rule.Max))
+                    .FirstOrDefault(rule => !IsWithin(rule.Selector(viewModel), rule.Min, rule.Max))
                     .Message;
             }
         }

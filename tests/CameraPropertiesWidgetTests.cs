@@ -69,6 +69,9 @@ namespace GenICamDriverModule.Tests
             widget.GainText = "30";
             widget.GainFocusLostCommand.Execute(null);
             Assert.Equal(Localization.CameraProperties_Validation_Gain, widget["GainText"]);
+            widget.GainText = "twelve";
+            widget.GainFocusLostCommand.Execute(null);
+            Assert.Equal(Localization.CameraProperties_Validation_Gain, widget["GainText"]);
             widget.ExposureTimeText = "5000";
             widget.ExposureTimeFocusLostCommand.Execute(null);
             widget.IsMirrorAroundX = true;
