@@ -51,7 +51,7 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
         public void StopImage()
         {
             ControllerHolder.GetController(WidgetId.ElectronicId).Stop();
-            Model.LiveViewImage = new System.Windows.Media.Imaging.BitmapImage();
+            Model.LiveViewImage = null;
             SetButtonEnability(play: true, stop: false, pause: false);
         }
 
