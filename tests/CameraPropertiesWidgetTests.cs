@@ -117,6 +117,11 @@ namespace GenICamDriverModule.Tests
 
             Assert.Equal("3", widget.Gamma);
             Assert.False(widget.IsFrameRateEnabled);
+
+            // A smaller offset with a larger size: neither is cut to fit the other's old value.
+            _camera.SetPixelSizeAndOffset(1280, 1024, 0, 0);
+            widget.ExecuteMenuItem((int)EActionID.GetValuesFromDevice);
+            Assert.Equal(new[] { "1280", "1024", "0", "0" }, new[] { widget.Width, widget.Height, widget.OffsetX, widget.OffsetY });
         }
 
         [Fact]

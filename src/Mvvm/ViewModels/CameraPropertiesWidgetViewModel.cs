@@ -1274,6 +1274,12 @@ namespace GenICamDriverModule.Mvvm.ViewModels
                 MaxWidthOfAoI = model.MaxWidthOfAoI;
             }
             
+            // A smaller offset goes first, so that the size is not cut to fit the old offset.
+            if (model.OffsetX < _offsetX.Value)
+            {
+                OffsetX = model.OffsetX.ToString(CultureInfo.CurrentCulture);
+            }
+
             if (Math.Abs(_width.Value - model.Width) > 0.0001)
             {
                 Width = model.Width.ToString(CultureInfo.CurrentCulture);
@@ -1299,6 +1305,11 @@ namespace GenICamDriverModule.Mvvm.ViewModels
                 MaxHeightOfAoI = model.MaxHeightOfAoI;
             }
             
+            if (model.OffsetY < _offsetY.Value)
+            {
+                OffsetY = model.OffsetY.ToString(CultureInfo.CurrentCulture);
+            }
+
             if (Math.Abs(_height.Value - model.Height) > 0.0001)
             {
                 Height = model.Height.ToString(CultureInfo.CurrentCulture);
