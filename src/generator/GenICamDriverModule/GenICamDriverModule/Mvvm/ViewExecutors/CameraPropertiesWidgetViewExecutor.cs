@@ -61,57 +61,65 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
                 controller.Stop();
             }
 
-            var tasks = new List<Task>()
+            // One write after another: auto off before the exposure time, enabled before the frame rate, binning
+            // and subsampling before the size.
+            var writes = new List<Action>()
             {
-                Task.Run(() => controller.SetAutoExposure(ConvertStringToAutoExposureOption(Model.SelectedAutoExposureOption))),
-                Task.Run(() => controller.SetFrameRateEnabled(Model.IsFrameRateEnabled)),
-                Task.Run(() => controller.SetAutoGain(ConvertStringToAutoExposureOption(Model.SelectedAutoGainOption))),
-                Task.Run(() => controller.SetGammaFactor(Convert.ToDouble(Model.Gamma))),
-                Task.Run(() => controller.SetMirrorAroundAxis(ECameraAxis.X, Model.IsMirrorAroundX)),
-                Task.Run(() => controller.SetMirrorAroundAxis(ECameraAxis.Y, Model.IsMirrorAroundY)),
-                Task.Run(() => controller.SetPixelSizeAndOffset(Model.Width, Model.Height, Model.OffsetX, Model.OffsetY))
+                () => controller.SetAutoExposure(ConvertStringToAutoExposureOption(Model.SelectedAutoExposureOption)),
+                () => controller.SetFrameRateEnabled(Model.IsFrameRateEnabled),
+                () => controller.SetAutoGain(ConvertStringToAutoExposureOption(Model.SelectedAutoGainOption)),
+                () => controller.SetGammaFactor(Convert.ToDouble(Model.Gamma)),
+                () => controller.SetMirrorAroundAxis(ECameraAxis.X, Model.IsMirrorAroundX),
+                () => controller.SetMirrorAroundAxis(ECameraAxis.Y, Model.IsMirrorAroundY)
             };
 
             if (Model.IsBinningAllowed)
             {
-                tasks.AddRange(new List<Task>
+                writes.AddRange(new List<Action>
                 {
-                    Task.Run(() => controller.SetBinningMode(ECameraDiagonals.X,ConvertStringToBinningOption(Model.SelectedHorizontalBinningOption))),
-                    Task.Run(() => controller.SetBinning(ECameraDiagonals.X, Model.HorizontalBinning)),
-                    Task.Run(() => controller.SetBinningMode(ECameraDiagonals.Y, ConvertStringToBinningOption(Model.SelectedVerticalBinningOption))),
-                    Task.Run(() => controller.SetBinning(ECameraDiagonals.Y, Model.VerticalBinning)),
+                    () => controller.SetBinningMode(ECameraDiagonals.X,ConvertStringToBinningOption(Model.SelectedHorizontalBinningOption)),
+                    () => controller.SetBinning(ECameraDiagonals.X, Model.HorizontalBinning),
+                    () => controller.SetBinningMode(ECameraDiagonals.Y, ConvertStringToBinningOption(Model.SelectedVerticalBinningOption)),
+                    () => controller.SetBinning(ECameraDiagonals.Y, Model.VerticalBinning),
                 });
             }
 
             if (Model.IsSubSamplingAllowed)
             {
-                tasks.AddRange(new List<Task>
+                writes.AddRange(new List<Action>
                 {
-                    Task.Run(() => controller.SetSubSampling(ECameraDiagonals.X, Model.HorizontalSubSampling) ),
-                    Task.Run(() =>  controller.SetSubSampling(ECameraDiagonals.Y, Model.VerticalSubSampling))
+                    () => controller.SetSubSampling(ECameraDiagonals.X, Model.HorizontalSubSampling),
+                    () => controller.SetSubSampling(ECameraDiagonals.Y, Model.VerticalSubSampling)
                 });
             }
 
+            writes.Add(() => controller.SetPixelSizeAndOffset(Model.Width, Model.Height, Model.OffsetX, Model.OffsetY));
+
             if (Model.SelectedAutoExposureOption == Localization.CameraProperties_AutoExposure_Off)
             {
-                tasks.Add(Task.Run(() => controller.SetExposureTime(Model.ExposureTime)));
+                writes.Add(() => controller.SetExposureTime(Model.ExposureTime));
             }
 
             if (Model.IsFrameRateEnabled)
             {
-                tasks.Add(Task.Run(() => controller.SetFrameRate(Model.FrameRate)));
+                writes.Add(() => controller.SetFrameRate(Model.FrameRate));
             }
 
             if (Model.SelectedAutoGainOption == Localization.CameraProperties_AutoExposure_Off)
             {
-                tasks.Add(Task.Run(() => controller.SetGainFactor(Model.Gain)));
+                writes.Add(() => controller.SetGainFactor(Model.Gain));
             }
 
-            await Task.WhenAll(tasks);
-
-            if (isGrabbing)
+            try
             {
-                controller.ContinuousShot();
+                await Task.Run(() => writes.ForEach(write => write()));
+            }
+            finally
+            {
+                if (isGrabbing)
+                {
+                    controller.ContinuousShot();
+                }
             }
         }
         
@@ -412,10 +420,16 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
                 controller.Stop();
             }
 
-            await Task.Factory.StartNew(() => controller.SetBinning(ECameraDiagonals.X, horizontalBinningValue), TaskCreationOptions.AttachedToParent);
-            if (isGrabbing)
+            try
             {
-                controller.ContinuousShot();
+                await Task.Factory.StartNew(() => controller.SetBinning(ECameraDiagonals.X, horizontalBinningValue), TaskCreationOptions.AttachedToParent);
+            }
+            finally
+            {
+                if (isGrabbing)
+                {
+                    controller.ContinuousShot();
+                }
             }
         }
 
@@ -457,10 +471,16 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
                 controller.Stop();
             }
 
-            await Task.Factory.StartNew(() => controller.SetBinningMode(ECameraDiagonals.X, ConvertStringToBinningOption(selectedHorizontalBinningOption)), TaskCreationOptions.AttachedToParent);
-            if (isGrabbing)
+            try
             {
-                controller.ContinuousShot();
+                await Task.Factory.StartNew(() => controller.SetBinningMode(ECameraDiagonals.X, ConvertStringToBinningOption(selectedHorizontalBinningOption)), TaskCreationOptions.AttachedToParent);
+            }
+            finally
+            {
+                if (isGrabbing)
+                {
+                    controller.ContinuousShot();
+                }
             }
         }
 
@@ -511,10 +531,16 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
                 controller.Stop();
             }
 
-            await Task.Factory.StartNew(() => controller.SetBinning(ECameraDiagonals.Y, verticalBinningValue), TaskCreationOptions.AttachedToParent);
-            if (isGrabbing)
+            try
             {
-                controller.ContinuousShot();
+                await Task.Factory.StartNew(() => controller.SetBinning(ECameraDiagonals.Y, verticalBinningValue), TaskCreationOptions.AttachedToParent);
+            }
+            finally
+            {
+                if (isGrabbing)
+                {
+                    controller.ContinuousShot();
+                }
             }
         }
 
@@ -538,10 +564,16 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
                 controller.Stop();
             }
 
-            await Task.Factory.StartNew(() => controller.SetBinningMode(ECameraDiagonals.Y, ConvertStringToBinningOption(selectedVerticalBinningOption)), TaskCreationOptions.AttachedToParent);
-            if (isGrabbing)
+            try
             {
-                controller.ContinuousShot();
+                await Task.Factory.StartNew(() => controller.SetBinningMode(ECameraDiagonals.Y, ConvertStringToBinningOption(selectedVerticalBinningOption)), TaskCreationOptions.AttachedToParent);
+            }
+            finally
+            {
+                if (isGrabbing)
+                {
+                    controller.ContinuousShot();
+                }
             }
         }
 
@@ -565,10 +597,16 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
                 controller.Stop();
             }
 
-            await Task.Factory.StartNew(() => controller.SetSubSampling(ECameraDiagonals.Y, value), TaskCreationOptions.AttachedToParent);
-            if (isGrabbing)
+            try
             {
-                controller.ContinuousShot();
+                await Task.Factory.StartNew(() => controller.SetSubSampling(ECameraDiagonals.Y, value), TaskCreationOptions.AttachedToParent);
+            }
+            finally
+            {
+                if (isGrabbing)
+                {
+                    controller.ContinuousShot();
+                }
             }
         }
 
@@ -592,10 +630,16 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
                 controller.Stop();
             }
 
-            await Task.Factory.StartNew(() => controller.SetSubSampling(ECameraDiagonals.X, value), TaskCreationOptions.AttachedToParent);
-            if (isGrabbing)
+            try
             {
-                controller.ContinuousShot();
+                await Task.Factory.StartNew(() => controller.SetSubSampling(ECameraDiagonals.X, value), TaskCreationOptions.AttachedToParent);
+            }
+            finally
+            {
+                if (isGrabbing)
+                {
+                    controller.ContinuousShot();
+                }
             }
         }
 
@@ -714,10 +758,16 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
                 controller.Stop();
             }
 
-            await Task.Factory.StartNew(() => controller.SetPixelSizeAndOffset(widthValue, Model.Height, Model.OffsetX, Model.OffsetY), TaskCreationOptions.AttachedToParent);
-            if (isGrabbing)
+            try
             {
-                controller.ContinuousShot();
+                await Task.Factory.StartNew(() => controller.SetPixelSizeAndOffset(widthValue, Model.Height, Model.OffsetX, Model.OffsetY), TaskCreationOptions.AttachedToParent);
+            }
+            finally
+            {
+                if (isGrabbing)
+                {
+                    controller.ContinuousShot();
+                }
             }
         }
 
@@ -741,10 +791,16 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
                 controller.Stop();
             }
 
-            await Task.Factory.StartNew(() => controller.SetPixelSizeAndOffset(Model.Width, Model.Height, offsetXValue, Model.OffsetY), TaskCreationOptions.AttachedToParent);
-            if (isGrabbing)
+            try
             {
-                controller.ContinuousShot();
+                await Task.Factory.StartNew(() => controller.SetPixelSizeAndOffset(Model.Width, Model.Height, offsetXValue, Model.OffsetY), TaskCreationOptions.AttachedToParent);
+            }
+            finally
+            {
+                if (isGrabbing)
+                {
+                    controller.ContinuousShot();
+                }
             }
         }
 
@@ -794,10 +850,16 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
             {
                 controller.Stop();
             }
-            await Task.Factory.StartNew(() => controller.SetPixelSizeAndOffset(Model.Width, heightValue, Model.OffsetX, Model.OffsetY), TaskCreationOptions.AttachedToParent);
-            if (isGrabbing)
+            try
             {
-                controller.ContinuousShot();
+                await Task.Factory.StartNew(() => controller.SetPixelSizeAndOffset(Model.Width, heightValue, Model.OffsetX, Model.OffsetY), TaskCreationOptions.AttachedToParent);
+            }
+            finally
+            {
+                if (isGrabbing)
+                {
+                    controller.ContinuousShot();
+                }
             }
         }
 
@@ -821,10 +883,16 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
                 controller.Stop();
             }
 
-            await Task.Factory.StartNew(() => controller.SetPixelSizeAndOffset(Model.Width, Model.Height, Model.OffsetX, offsetYValue), TaskCreationOptions.AttachedToParent);
-            if (isGrabbing)
+            try
             {
-                controller.ContinuousShot();
+                await Task.Factory.StartNew(() => controller.SetPixelSizeAndOffset(Model.Width, Model.Height, Model.OffsetX, offsetYValue), TaskCreationOptions.AttachedToParent);
+            }
+            finally
+            {
+                if (isGrabbing)
+                {
+                    controller.ContinuousShot();
+                }
             }
         }
 
