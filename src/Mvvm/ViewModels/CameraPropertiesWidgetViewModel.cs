@@ -973,9 +973,14 @@ namespace GenICamDriverModule.Mvvm.ViewModels
                 GetSubSamplingBoundaries(),
                 GetAoIBoundaries()
             };
-            await Task.WhenAll(tasks);
-
-            ViewExecutorModule.GetValuesFromDevice();
+            try
+            {
+                await Task.WhenAll(tasks);
+            }
+            finally
+            {
+                ViewExecutorModule.GetValuesFromDevice();
+            }
         }
 
         private async Task GetAoIBoundaries()

@@ -50,7 +50,7 @@ namespace GenICamDriverModule.Services
             {
                 BitmapEncoder encoder;
 
-                if (imageFormat == ".png")
+                if (imageFormat.Equals(".png", StringComparison.OrdinalIgnoreCase))
                 {
                     encoder = new PngBitmapEncoder();
                 }
