@@ -54,17 +54,30 @@ namespace JalvinixProductUtils.Module
     internal static class LoadableTypes
     {
         /// <summary>
-        /// The types of the assembly that load; under Mono those built on WPF do not.
+        /// The types of the assembly that load; under Mono those built on WPF do not, or fail at their first check.
         /// </summary>
         public static IEnumerable<Type> Of(Assembly assembly)
         {
             try
             {
-                return assembly.GetTypes();
+                return assembly.GetTypes().Where(IsLoadable);
             }
             catch (ReflectionTypeLoadException e)
             {
-                return e.Types.Where(type => type != null);
+                return e.Types.Where(type => type != null && IsLoadable(type));
+            }
+        }
+
+        private static bool IsLoadable(Type type)
+        {
+            try
+            {
+                typeof(IDisposable).IsAssignableFrom(type);
+                return true;
+            }
+            catch (TypeLoadException)
+            {
+                return false;
             }
         }
     }
