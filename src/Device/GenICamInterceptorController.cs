@@ -248,9 +248,9 @@ namespace GenICamDriverModule.Device
             return _sourceController.GetGammaMax();
         }
 
-        public void SetBinning(ECameraDiagonals diagonal, int horizontalBinningValue)
+        public void SetBinning(ECameraDiagonals diagonal, int binningValue)
         {
-            _sourceController.SetBinning(diagonal, horizontalBinningValue);
+            _sourceController.SetBinning(diagonal, binningValue);
         }
 
         public int GetBinningMin(ECameraDiagonals diagonal)

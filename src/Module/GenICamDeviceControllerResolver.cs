@@ -17,28 +17,28 @@ namespace GenICamDriverModule.Module
         [Dependency]
         public IContextResolver Resolver { private get; set; }
         [Dependency]
-        public IGenICamDeviceControllerHolder ProductControllersHolder { private get; set; }
+        public IGenICamDeviceControllerHolder ControllerHolder { private get; set; }
 
         public ISpecificDeviceController Resolve(ElectronicProperties electronicProperties, EntityId id, EConnectionType connectionType)
         {
             var controller = Resolver.Resolve<IGenICamInterceptorController>(new ParameterOverride("electronicsType", electronicProperties));
-            ProductControllersHolder.Register(id, (IGenICamDeviceController)controller);
+            ControllerHolder.Register(id, (IGenICamDeviceController)controller);
             return controller;
         }
 
         public ISpecificDeviceController Get(EntityId electronicId)
         {
-            return ProductControllersHolder.Get(electronicId);
+            return ControllerHolder.Get(electronicId);
         }
 
         public void UnregisterAll()
         {
-            ProductControllersHolder.UnregisterAll();
+            ControllerHolder.UnregisterAll();
         }
 
         public void Unregister(EntityId electronicId)
         {
-            ProductControllersHolder.Unregister(electronicId);
+            ControllerHolder.Unregister(electronicId);
         }
     }
 }

@@ -496,19 +496,19 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
         public async Task<int> GetVerticalBinningMin()
         {
             var controller = ControllerHolder.GetController(WidgetId.ElectronicId);
-            int horizontalBinningMin = await Task.Run(() => controller.GetBinningMin(ECameraDiagonals.Y));
-            Model.VerticalBinningMin = horizontalBinningMin;
+            int verticalBinningMin = await Task.Run(() => controller.GetBinningMin(ECameraDiagonals.Y));
+            Model.VerticalBinningMin = verticalBinningMin;
             PropagateModelChange(Model);
-            return horizontalBinningMin;
+            return verticalBinningMin;
         }
 
         public async Task<int> GetVerticalBinningMax()
         {
             var controller = ControllerHolder.GetController(WidgetId.ElectronicId);
-            int horizontalBinningMax = await Task.Run(() => controller.GetBinningMax(ECameraDiagonals.Y));
-            Model.VerticalBinningMax = horizontalBinningMax;
+            int verticalBinningMax = await Task.Run(() => controller.GetBinningMax(ECameraDiagonals.Y));
+            Model.VerticalBinningMax = verticalBinningMax;
             PropagateModelChange(Model);
-            return horizontalBinningMax;
+            return verticalBinningMax;
         }
 
         public void ChangeVerticalBinningInState(int verticalBinningValue)
@@ -698,7 +698,7 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
             await Task.Run(() => controller.SetMirrorAroundAxis(ECameraAxis.X, value));
         }
 
-        public void SetIsMirrorAoundXInState(bool value)
+        public void SetIsMirrorAroundXInState(bool value)
         {
             Model.IsMirrorAroundX = value;
             PropagateModelChange(Model);
@@ -714,7 +714,7 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
             await Task.Run(() => controller.SetMirrorAroundAxis(ECameraAxis.Y, value));
         }
 
-        public void SetIsMirrorAoundYInState(bool value)
+        public void SetIsMirrorAroundYInState(bool value)
         {
             Model.IsMirrorAroundY = value;
             PropagateModelChange(Model);

@@ -81,10 +81,10 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
 
 
         Task SetIsMirrorAroundXInDeviceAsync(bool value, bool isRealTimeInputEnabled);
-        void SetIsMirrorAoundXInState(bool value);
+        void SetIsMirrorAroundXInState(bool value);
 
         Task SetIsMirrorAroundYInDeviceAsync(bool value, bool isRealTimeInputEnabled);
-        void SetIsMirrorAoundYInState(bool value);
+        void SetIsMirrorAroundYInState(bool value);
 
 
         Task<int> GetWidthAoIMin();

@@ -39,23 +39,23 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
         public void WidgetReopen()
         {
             ControllerHolder.GetController(WidgetId.ElectronicId).ContinuousShot();
-            SetButtonEnability(play: false, stop: true, pause: true);
+            SetButtonsEnabled(play: false, stop: true, pause: true);
         }
 
         public void PlayImage()
         {
             ControllerHolder.GetController(WidgetId.ElectronicId).ContinuousShot();
-            SetButtonEnability(play: false, stop: true, pause: true);
+            SetButtonsEnabled(play: false, stop: true, pause: true);
         }
 
         public void StopImage()
         {
             ControllerHolder.GetController(WidgetId.ElectronicId).Stop();
             Model.LiveViewImage = null;
-            SetButtonEnability(play: true, stop: false, pause: false);
+            SetButtonsEnabled(play: true, stop: false, pause: false);
         }
 
-        private void SetButtonEnability(bool play, bool stop, bool pause)
+        private void SetButtonsEnabled(bool play, bool stop, bool pause)
         {
             Model.PlayEnabled = play;
             Model.StopEnabled = stop;
@@ -66,7 +66,7 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
         public void PauseImage()
         {
             ControllerHolder.GetController(WidgetId.ElectronicId).Stop();
-            SetButtonEnability(play: true, stop: true, pause: false);
+            SetButtonsEnabled(play: true, stop: true, pause: false);
         }
 
         public void FullScreenOpen()

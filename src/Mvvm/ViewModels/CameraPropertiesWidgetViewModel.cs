@@ -221,7 +221,7 @@ namespace GenICamDriverModule.Mvvm.ViewModels
             {
                 SetProperty(ref _isMirrorAroundX, value);
                 ViewExecutorModule.SetIsMirrorAroundXInDeviceAsync(value, _isRealTimeInputEnabled);
-                ViewExecutorModule.SetIsMirrorAoundXInState(value);
+                ViewExecutorModule.SetIsMirrorAroundXInState(value);
             }
         }
 
@@ -232,7 +232,7 @@ namespace GenICamDriverModule.Mvvm.ViewModels
             {
                 SetProperty(ref _isMirrorAroundY, value);
                 ViewExecutorModule.SetIsMirrorAroundYInDeviceAsync(value, _isRealTimeInputEnabled);
-                ViewExecutorModule.SetIsMirrorAoundYInState(value);
+                ViewExecutorModule.SetIsMirrorAroundYInState(value);
             }
         }
         
