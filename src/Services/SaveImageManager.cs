@@ -3,7 +3,6 @@ using System.IO;
 using GeneralModuleUi.Services;
 using Unity;
 using System.Windows.Media.Imaging;
-using IO = System.IO;
 
 namespace GenICamDriverModule.Services
 {
@@ -34,10 +33,9 @@ namespace GenICamDriverModule.Services
         private string PrepareFileName(string fileName)
         {
             var currentDate = DateTime.Now;
-            var name = fileName + "(" + currentDate.Day.ToString("D2") + currentDate.Month.ToString("D2") +
-                       currentDate.Year + "_" + currentDate.Hour.ToString("D2") + "_" +
-                       currentDate.Minute.ToString("D2") + "_" + currentDate.Second.ToString("D2") + ")";
-            return name;
+            return fileName + "(" + currentDate.Day.ToString("D2") + currentDate.Month.ToString("D2") +
+                   currentDate.Year + "_" + currentDate.Hour.ToString("D2") + "_" +
+                   currentDate.Minute.ToString("D2") + "_" + currentDate.Second.ToString("D2") + ")";
         }
 
         /// <summary>
@@ -46,7 +44,7 @@ namespace GenICamDriverModule.Services
         private void SaveImageToFile(BitmapSource image, string filePath)
         {
             var imageFormat = filePath.Substring(filePath.LastIndexOf('.'));
-            using (IO.FileStream saveFile = new FileStream(filePath, FileMode.Create))
+            using (var saveFile = new FileStream(filePath, FileMode.Create))
             {
                 BitmapEncoder encoder;
 

@@ -9,7 +9,6 @@ using GenICamDriverModule.Mvvm.Models;
 using GenICamDriverModule.Resources;
 using GenICamModuleSdk.Device;
 using Unity;
-using Convert = System.Convert;
 
 namespace GenICamDriverModule.Mvvm.ViewExecutors
 {
@@ -68,7 +67,7 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
                 () => controller.SetAutoExposure(ConvertStringToAutoExposureOption(Model.SelectedAutoExposureOption)),
                 () => controller.SetFrameRateEnabled(Model.IsFrameRateEnabled),
                 () => controller.SetAutoGain(ConvertStringToAutoExposureOption(Model.SelectedAutoGainOption)),
-                () => controller.SetGammaFactor(Convert.ToDouble(Model.Gamma)),
+                () => controller.SetGammaFactor(Model.Gamma),
                 () => controller.SetMirrorAroundAxis(ECameraAxis.X, Model.IsMirrorAroundX),
                 () => controller.SetMirrorAroundAxis(ECameraAxis.Y, Model.IsMirrorAroundY)
             };
@@ -588,7 +587,7 @@ namespace GenICamDriverModule.Mvvm.ViewExecutors
             if(!isRealTimeInputEnabled || !isValid)
             {
                 return;
-            };
+            }
 
             var controller = ControllerHolder.GetController(WidgetId.ElectronicId);
             var isGrabbing = controller.IsGrabbing();

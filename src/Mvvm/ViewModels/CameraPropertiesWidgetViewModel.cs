@@ -318,7 +318,7 @@ namespace GenICamDriverModule.Mvvm.ViewModels
                     return;
                 }
 
-                if (double.IsNaN(_gain.Value) || float.IsNaN(_gain.Value))
+                if (float.IsNaN(_gain.Value))
                 {
                     return;
                 }
@@ -363,7 +363,7 @@ namespace GenICamDriverModule.Mvvm.ViewModels
                     return;
                 }
 
-                if (double.IsNaN(_gamma.Value) || float.IsNaN(_gamma.Value))
+                if (float.IsNaN(_gamma.Value))
                 {
                     return;
                 }
@@ -408,7 +408,7 @@ namespace GenICamDriverModule.Mvvm.ViewModels
                     return;
                 }
 
-                if (double.IsNaN(_frameRate.Value) || float.IsNaN(_frameRate.Value))
+                if (float.IsNaN(_frameRate.Value))
                 {
                     return;
                 }
@@ -463,7 +463,7 @@ namespace GenICamDriverModule.Mvvm.ViewModels
                     return;
                 }
 
-                if (double.IsNaN(_horizontalBinning.Value) || float.IsNaN(_horizontalBinning.Value))
+                if (float.IsNaN(_horizontalBinning.Value))
                 {
                     return;
                 }
@@ -523,7 +523,7 @@ namespace GenICamDriverModule.Mvvm.ViewModels
                     return;
                 }
 
-                if (double.IsNaN(_verticalBinning.Value) || float.IsNaN(_verticalBinning.Value))
+                if (float.IsNaN(_verticalBinning.Value))
                 {
                     return;
                 }
@@ -581,7 +581,7 @@ namespace GenICamDriverModule.Mvvm.ViewModels
                     return;
                 }
 
-                if (double.IsNaN(_horizontalSubSampling.Value) || float.IsNaN(_horizontalSubSampling.Value))
+                if (float.IsNaN(_horizontalSubSampling.Value))
                 {
                     return;
                 }
@@ -642,7 +642,7 @@ namespace GenICamDriverModule.Mvvm.ViewModels
                     return;
                 }
 
-                if (double.IsNaN(_verticalSubSampling.Value) || float.IsNaN(_verticalSubSampling.Value))
+                if (float.IsNaN(_verticalSubSampling.Value))
                 {
                     return;
                 }
@@ -703,7 +703,7 @@ namespace GenICamDriverModule.Mvvm.ViewModels
                     return;
                 }
 
-                if (double.IsNaN(_exposureTime.Value) || float.IsNaN(_exposureTime.Value))
+                if (float.IsNaN(_exposureTime.Value))
                 {
                     return;
                 }
@@ -763,7 +763,7 @@ namespace GenICamDriverModule.Mvvm.ViewModels
                     return;
                 }
 
-                if (double.IsNaN(_width.Value) || float.IsNaN(_width.Value))
+                if (float.IsNaN(_width.Value))
                 {
                     return;
                 }
@@ -815,7 +815,7 @@ namespace GenICamDriverModule.Mvvm.ViewModels
                     return;
                 }
 
-                if (double.IsNaN(_height.Value) || float.IsNaN(_height.Value))
+                if (float.IsNaN(_height.Value))
                 {
                     return;
                 }
@@ -867,7 +867,7 @@ namespace GenICamDriverModule.Mvvm.ViewModels
                     return;
                 }
 
-                if (double.IsNaN(_offsetX.Value) || float.IsNaN(_offsetX.Value))
+                if (float.IsNaN(_offsetX.Value))
                 {
                     return;
                 }
@@ -919,7 +919,7 @@ namespace GenICamDriverModule.Mvvm.ViewModels
                     return;
                 }
 
-                if (double.IsNaN(_offsetY.Value) || float.IsNaN(_offsetY.Value))
+                if (float.IsNaN(_offsetY.Value))
                 {
                     return;
                 }
